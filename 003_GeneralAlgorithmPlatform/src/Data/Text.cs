@@ -7,7 +7,7 @@ namespace GeneralAlgorithmPlatform.Data
     /// Holds one positioned, styled text label. All properties are settable after construction, and
     /// Location is a Point value.
     /// </summary>
-    public class Text
+    public class Text : Shapes.IShape
     {
         /// <summary>
         /// Font defaults to the string "Ariel" exactly as written, and fontSize defaults to 12.

@@ -29,6 +29,53 @@ namespace GeneralAlgorithmPlatform.Win32
     }
 
     /// <summary>
+    /// HID usage page numbers, cast from the page's code (0x0D is the digitizer page).
+    /// </summary>
+    public enum HidUsagePage : ushort
+    {
+    }
+
+    /// <summary>
+    /// One entry of a raw input registration: which device usages to listen to and the window
+    /// that receives WM_INPUT.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct RawInputDevice
+    {
+        public HidUsagePage UsagePage;
+        public HidUsage Usage;
+        public RawInputDeviceFlags Flags;
+        public IntPtr Target;
+    }
+
+    /// <summary>
+    /// The header that precedes every raw input report.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct Rawinputheader
+    {
+        public uint dwType;
+        public uint dwSize;
+        public IntPtr hDevice;
+        public IntPtr wParam;
+    }
+
+    /// <summary>
+    /// The HID part of a digitizer's raw input: the report size and count, then the report
+    /// itself (its id, two contacts and the number of contacts in the frame).
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack=1)]
+    public struct RawHybridDigitizer
+    {
+        public uint dwSizeHid;
+        public uint dwCount;
+        public byte reportId;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+        public RawTouch[] touch;
+        public byte touchCount;
+    }
+
+    /// <summary>
     /// Pack=1 removes padding, so the record is exactly 10 bytes and maps onto a packed report:
     /// tipSwitch at 0, id at 1, x at 2, y at 4, width at 6, height at 8.
     /// </summary>
@@ -146,13 +193,20 @@ namespace GeneralAlgorithmPlatform.Win32
     /// <summary>
     /// Compared against the message number in a window procedure to pick out raw input messages.
     /// </summary>
-    public static class WndProcMsg
+    public static class WindowMessage
     {
         /// <summary>
         /// Windows posts this message only to windows registered for raw input from the matching
         /// device usages.
         /// </summary>
         public const int WM_INPUT = 0x00FF;
+    }
+
+    [Flags]
+    public enum RawInputDeviceFlags : uint
+    {
+        RIDEV_INPUTSINK = 0x00000100,
+        RIDEV_DEVNOTIFY = 0x00002000
     }
 
     #endregion

@@ -6,6 +6,8 @@ using System.Windows.Controls;
 
 namespace GeneralAlgorithmPlatform.DesignPattern.MVVM
 {
+    using Task = System.Threading.Tasks.Task;
+
     //
     //  Manage the creation and destruction of a data processing task.
     //  An instance of this class is intended to be shared with the WPF Dispatcher
