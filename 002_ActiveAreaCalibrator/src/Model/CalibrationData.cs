@@ -1,5 +1,4 @@
 using System.Windows;
-using GeneralAlgorithmPlatform.Geometry;
 using ActiveAreaCalibrator.View;
 
 namespace ActiveAreaCalibrator.Model
