@@ -29,6 +29,12 @@ namespace Adjust_VirtualButton
         [DllImport("kernel32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Unicode)]
         public static extern IntPtr CreateMutexW(IntPtr mutexAttributes, int initialOwner, string name);
 
+        [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+        internal delegate uint ThreadProc(IntPtr parameter);
+
+        [DllImport("kernel32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        public static extern IntPtr CreateThread(IntPtr threadAttributes, UIntPtr stackSize, ThreadProc startAddress, IntPtr parameter, uint creationFlags, out uint threadId);
+
         [DllImport("user32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
         public static extern int SetCursorPos(int x, int y);
 
@@ -176,7 +182,7 @@ namespace Adjust_VirtualButton
         }
 
         [STAThread]
-        internal static int main(string[] args)
+        internal static int Main(string[] args)
         {
             int num = 0;
             System.Windows.Forms.Application.EnableVisualStyles();
