@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Reflection;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Adjust_VirtualButton;
@@ -86,27 +84,9 @@ namespace Tests
         [Fact]
         public void TheProgramWalksAllSixPointsThenStopsAndCloses()
         {
-            var start = new ProcessStartInfo("mono", "AdjustVirtualButton.exe not-a-culture")
-            {
-                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
-                UseShellExecute = false,
-                RedirectStandardError = true
-            };
-            var log = new StringBuilder();
-            using (var process = Process.Start(start))
-            {
-                process.ErrorDataReceived += (sender, e) => { lock (log) { log.AppendLine(e.Data); } };
-                process.BeginErrorReadLine();
-                if (!process.WaitForExit(60000))
-                {
-                    process.Kill();
-                }
-                process.WaitForExit();
+            string text;
 
-                Assert.Equal(0, process.ExitCode);
-            }
-
-            var text = log.ToString();
+            Assert.Equal(0, Program.Run("AdjustVirtualButton.exe not-a-culture", out text));
             for (var point = 1; point <= 6; point++)
             {
                 Assert.Contains("hid_write command 0x01 argument " + point + " -> 3", text);

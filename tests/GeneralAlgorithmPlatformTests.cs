@@ -196,5 +196,15 @@ namespace Tests
             SpinWait.SpinUntil(() => processed == 1, 5000);
             Assert.Equal(1, processed);
         }
+
+        [Fact]
+        public void TheExampleRunsTheSchedulerAndConvertsTheShapes()
+        {
+            string output;
+
+            Assert.Equal(0, Program.Run("GeneralAlgorithmPlatform.Example.exe", out output));
+            Assert.Contains("Doubler saw total 21 and left result 42", output);
+            Assert.Contains("Shapes: 1 point(s), 1 line(s), 0 circle(s), 0 polygon(s)", output);
+        }
     }
 }
