@@ -32,7 +32,7 @@ namespace Tests
                             timer.Stop();
                             try
                             {
-                                whileRunning?.Invoke(form);
+                                whileRunning(form);
                             }
                             catch (Exception exception)
                             {
