@@ -28,6 +28,7 @@ namespace GeneralAlgorithmPlatform.Template.TouchCanvasTemplate
             {
                 var brush = (SolidColorBrush)stroke.Item1;
                 var points = stroke.Item2;
+                int previousX = 0, previousY = 0;
                 for (var i = 0; i < points.Count; i++)
                 {
                     var x = (int)(points[i].X / glControlWidth * horizontalResolution);
@@ -38,10 +39,10 @@ namespace GeneralAlgorithmPlatform.Template.TouchCanvasTemplate
                     }
                     else
                     {
-                        var startX = (int)(points[i - 1].X / glControlWidth * horizontalResolution);
-                        var startY = (int)(points[i - 1].Y / glControlHeight * verticalResolution);
-                        DrawLine(startX, startY, x, y, brush, 3);
+                        DrawLine(previousX, previousY, x, y, brush, 3);
                     }
+                    previousX = x;
+                    previousY = y;
                 }
             }
         }
