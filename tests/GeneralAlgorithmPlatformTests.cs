@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using System.Threading.Tasks;
 using GeneralAlgorithmPlatform;
 using GeneralAlgorithmPlatform.Data.Shapes;
 using GeneralAlgorithmPlatform.DesignPattern.MVVM;
 using GeneralAlgorithmPlatform.Exceptions;
 using Xunit;
+using ThreadingTask = System.Threading.Tasks.Task;
 
 // Module1's state, the device library and the X display are shared by the whole process.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -195,6 +197,39 @@ namespace Tests
             Assert.Equal(2, stopped);
             SpinWait.SpinUntil(() => processed == 1, 5000);
             Assert.Equal(1, processed);
+        }
+
+        /// <summary>
+        /// Begins each task queued on it only once beginWhen holds; runs a task inline at once.
+        /// </summary>
+        private class HoldingScheduler : TaskScheduler
+        {
+            private readonly Func<bool> beginWhen;
+
+            public HoldingScheduler(Func<bool> beginWhen) { this.beginWhen = beginWhen; }
+
+            protected override void QueueTask(ThreadingTask task)
+            {
+                ThreadPool.QueueUserWorkItem(state => { SpinWait.SpinUntil(beginWhen, 5000); TryExecuteTask(task); });
+            }
+
+            protected override bool TryExecuteTaskInline(ThreadingTask task, bool taskWasPreviouslyQueued) { return TryExecuteTask(task); }
+            protected override IEnumerable<ThreadingTask> GetScheduledTasks() { return null; }
+        }
+
+        [Fact]
+        public void FlowControllerStoppedBeforeItsTaskBeginsStillStops()
+        {
+            var processed = 0;
+            var stopped = 0;
+            var controller = new Flow(() => true, () => stopped++, () => processed++);
+
+            // Start queues the process task on the scheduler that it runs on, which holds it back
+            // until Stop has cancelled it.
+            new ThreadingTask(() => { controller.Start(); controller.Stop(false); }).RunSynchronously(new HoldingScheduler(controller.IsCancelled));
+
+            Assert.Equal(1, stopped);
+            Assert.Equal(0, processed);
         }
 
         [Fact]

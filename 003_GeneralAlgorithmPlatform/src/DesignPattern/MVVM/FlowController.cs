@@ -57,8 +57,19 @@ namespace GeneralAlgorithmPlatform.DesignPattern.MVVM
             {
                 ProcessTaskCancelTokenSource.Cancel();
 
-                // Completed Signal
-                if (ProcessTask.Wait(1000))
+                // Completed Signal. A task cancelled before it began has completed too, though Wait
+                // throws for it.
+                bool completed;
+                try
+                {
+                    completed = ProcessTask.Wait(1000);
+                }
+                catch (AggregateException) when (ProcessTask.IsCanceled)
+                {
+                    completed = true;
+                }
+
+                if (completed)
                 {
                     ProcessTask.Dispose();
                 }
