@@ -69,8 +69,8 @@ namespace GeneralAlgorithmPlatform.Template
 
             var fontOldHandle = Gdi32.SelectObject(hdc, fontHandle);
             // The lists are generated in whichever GL context is current, so the caller must have
-            // made the control's context current.
-            var listBase = GL.GenLists(1);
+            // made the control's context current. One list is reserved for each glyph below.
+            var listBase = GL.GenLists(255);
 
             // Glyph lists require the font to be selected into the device context during this
             // call; the old font is restored afterwards.

@@ -458,8 +458,8 @@ namespace GeneralAlgorithmPlatform.Template
             //Create or get Fontbitmap
             var fontSizePX = (int)(fontSize * 16f / 12f); //Converts the fontsize in pt into fontsize in px with (fontSize * 96 / 72 = fontSize * 16/12)
             // Builds or reuses glyph display lists for this font and pixel size; the returned
-            // entry's ListBase is not used, and ListBase(1) is set below.
-            FontBitmap.CreateFontBitmapEntry(glControl, font, fontSizePX);
+            // entry's ListBase is set below.
+            var fontBitmapEntry = FontBitmap.CreateFontBitmapEntry(glControl, font, fontSizePX);
 
             //Update projection
             #region OpenGL drawing
@@ -501,11 +501,8 @@ namespace GeneralAlgorithmPlatform.Template
             GL.Disable(EnableCap.DepthTest); //Disable depth display, because this is only 2D
             GL.RasterPos2(locationXPos, locationYPos); //Set the RasterPos
 
-            // Allocates one list per call whose name is discarded.
-            GL.GenLists(1); //Initialize a signle display lists
-            // CallLists adds this base to each byte, so glyphs are found only if the font lists
-            // start at name 1.
-            GL.ListBase(1); //Set the base of the list
+            // CallLists adds this base to each byte, so each byte calls its glyph's list.
+            GL.ListBase(fontBitmapEntry.ListBase); //Set the base of the list
 
             //Convert char to byte
             var bytes = text.Select(c => (Byte)c).ToArray();
