@@ -120,8 +120,8 @@ namespace GeneralAlgorithmPlatform.Template
             GL.LoadIdentity(); //Reset rotation/scaling
 
             //If the canvas has a background, fill it with this color
-            var brushBackground = (Background != null) ? (SolidColorBrush)Background : Brushes.White;
-            // A non-solid Background brush makes this cast throw.
+            var brushBackground = (Background as SolidColorBrush) ?? Brushes.White;
+            // A missing or non-solid Background brush is drawn as white.
             DrawBackground(brushBackground);
 
             //Draw the shapes

@@ -156,7 +156,7 @@ namespace GeneralAlgorithmPlatform.Template.DrawingCanvasTemplate
             if (Clear)
             {
                 //If the canvas has a background, fill it with this color
-                var brushBackground = (Background != null) ? (SolidColorBrush)Background : Brushes.White;
+                var brushBackground = (Background as SolidColorBrush) ?? Brushes.White;
                 DrawBackground(brushBackground);
                 Clear = false;
             }
