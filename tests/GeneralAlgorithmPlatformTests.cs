@@ -119,6 +119,12 @@ namespace Tests
         }
 
         [Fact]
+        public void APixelShowsItsColourValuesInPixelInfo()
+        {
+            Assert.Equal("(255,   0,  10)", new GeneralAlgorithmPlatform.Template.ImageTemplate.ImagePixel(255, 0, 10).ToString());
+        }
+
+        [Fact]
         public void DelegateCommandAsksThePredicateOnlyWhenThereIsOne()
         {
             string executed = null;

@@ -105,13 +105,13 @@ namespace GeneralAlgorithmPlatform.Template.ImageTemplate
 
         /// <summary>
         /// The y offset is split into a row index and an offset within that row. For example, e.Y =
-        /// 130 gives index 2 and MouseCursorY = 130 - 116 = 14. With DisplayWidth = 400, e.X = 100
-        /// gives MouseCursorX = 200.
+        /// 130 gives index 2 and MouseCursorY = 130 - 116 = 14. The x offset is scaled to the
+        /// band's 750 columns; with DisplayWidth = 375, e.X = 100 gives MouseCursorX = 200.
         /// </summary>
         private void GLControl_MouseMove(object sender, MouseEventArgs e)
         {
             MouseCursorIndex = e.Y / 58;
-            MouseCursorX = (double) e.X/DisplayWidth*800;
+            MouseCursorX = (double) e.X/DisplayWidth*750;
             MouseCursorY = e.Y - 58*MouseCursorIndex;
         }
 
@@ -373,6 +373,14 @@ namespace GeneralAlgorithmPlatform.Template.ImageTemplate
         {
             get { return _blue; }
             set { _blue = value; }
+        }
+
+        /// <summary>
+        /// The colour values as PixelInfo shows them, for example "(255,   0,  10)".
+        /// </summary>
+        public override string ToString()
+        {
+            return string.Format("({0,3}, {1,3}, {2,3})", Red, Green, Blue);
         }
     }
 }
