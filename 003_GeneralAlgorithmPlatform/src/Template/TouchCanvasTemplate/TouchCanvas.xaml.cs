@@ -109,8 +109,9 @@ namespace GeneralAlgorithmPlatform.Template.TouchCanvasTemplate
         private static void OnTextsPropertyChanged(DependencyObject dobj, DependencyPropertyChangedEventArgs args)
         {
             // 기존에 바인딩 되어 있던 ObservableCollection에 있는 Change Notification을 더함.
-            NotifyCollectionChangedEventHandler handler = new NotifyCollectionChangedEventHandler(
-                (o, e) => { ((TouchCanvas)dobj).DrawText(); });
+            // The handler is the canvas's own method, so the one added for the old collection is
+            // the one removed from it.
+            NotifyCollectionChangedEventHandler handler = ((TouchCanvas)dobj).OnTextsCollectionChanged;
 
             if (args.OldValue != null)
             {
@@ -120,6 +121,14 @@ namespace GeneralAlgorithmPlatform.Template.TouchCanvasTemplate
             {
                 ((INotifyCollectionChanged)args.NewValue).CollectionChanged += handler;
             }
+        }
+
+        /// <summary>
+        /// A change in the texts repaints the control, which draws them in Draw.
+        /// </summary>
+        private void OnTextsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            glControl.Invalidate();
         }
 
         public static readonly DependencyProperty TextsProperty
