@@ -91,6 +91,9 @@ namespace GeneralAlgorithmPlatform.Data.Shapes
 				case ColorCode.Red:
 					brush = Brushes.Red;
 					break;
+				case ColorCode.Maroon:
+					brush = Brushes.Maroon;
+					break;
 				case ColorCode.Pink:
 					brush = Brushes.Pink;
 					break;
