@@ -10,9 +10,9 @@ namespace GeneralAlgorithmPlatform.Data
     public class Text : Shapes.IShape
     {
         /// <summary>
-        /// Font defaults to the string "Ariel" exactly as written, and fontSize defaults to 12.
+        /// Font defaults to "Arial", and fontSize defaults to 12.
         /// </summary>
-        public Text(string content, Point location, Brush fontColor, int fontSize = 12, string font = "Ariel")
+        public Text(string content, Point location, Brush fontColor, int fontSize = 12, string font = "Arial")
         {
             Content = content;
             Location = location;
