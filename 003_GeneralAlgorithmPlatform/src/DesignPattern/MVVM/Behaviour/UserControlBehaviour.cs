@@ -11,8 +11,8 @@ namespace GeneralAlgorithmPlatform.DesignPattern.MVVM.Behaviour
     public class UserControlBehaviour
     {
         /// <summary>
-        /// Each attached property runs its callback on every value change. That callback subscribes
-        /// a handler, and nothing here unsubscribes it.
+        /// Each attached property runs its callback on every value change. That callback keeps one
+        /// handler on the control while a command is set, and removes it when the value is cleared.
         /// </summary>
         public static readonly DependencyProperty LoadedCommandProperty = DependencyProperty.RegisterAttached("LoadedCommand", typeof(ICommand), typeof(UserControlBehaviour), new PropertyMetadata(new PropertyChangedCallback(OnLoadedCommandChanged)));
         public static readonly DependencyProperty UnloadedCommandProperty = DependencyProperty.RegisterAttached("UnloadedCommand", typeof(ICommand), typeof(UserControlBehaviour), new PropertyMetadata(new PropertyChangedCallback(OnUnloadedCommandChanged)));
@@ -29,19 +29,30 @@ namespace GeneralAlgorithmPlatform.DesignPattern.MVVM.Behaviour
         }
 
         /// <summary>
-        /// Only a UserControl given an ICommand value is wired. A null value or any other element
+        /// Only a UserControl is wired, and only while it has an ICommand value. Any other element
         /// type is ignored.
         /// </summary>
         private static void OnLoadedCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             UserControl userControl = obj as UserControl;
-            if (userControl != null && e.NewValue is ICommand)
+            if (userControl != null)
             {
-                // The lambda captures e, so it runs the command that was set at this moment.
-                // Setting the property again adds a second handler, and the old one still fires.
-                // Execute receives null, and CanExecute is not checked.
-                userControl.Loaded += (o, args) => (e.NewValue as ICommand).Execute(null);
+                // The handler is removed first, so setting the property again leaves one handler,
+                // which runs the command set last.
+                userControl.Loaded -= UserControl_Loaded;
+                if (e.NewValue is ICommand)
+                {
+                    userControl.Loaded += UserControl_Loaded;
+                }
             }
+        }
+
+        /// <summary>
+        /// Execute receives null, and CanExecute is not checked.
+        /// </summary>
+        private static void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            GetLoadedCommand((DependencyObject)sender).Execute(null);
         }
         #endregion
 
@@ -57,16 +68,25 @@ namespace GeneralAlgorithmPlatform.DesignPattern.MVVM.Behaviour
         }
 
         /// <summary>
-        /// Follows the same rules as the Loaded case. The command set at this moment runs on every
-        /// Unloaded event, with a null parameter.
+        /// Follows the same rules as the Loaded case. The command set last runs on every Unloaded
+        /// event, with a null parameter.
         /// </summary>
         private static void OnUnloadedCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             UserControl userControl = obj as UserControl;
-            if (userControl != null && e.NewValue is ICommand)
+            if (userControl != null)
             {
-                userControl.Unloaded += (o, args) => (e.NewValue as ICommand).Execute(null);
+                userControl.Unloaded -= UserControl_Unloaded;
+                if (e.NewValue is ICommand)
+                {
+                    userControl.Unloaded += UserControl_Unloaded;
+                }
             }
+        }
+
+        private static void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            GetUnloadedCommand((DependencyObject)sender).Execute(null);
         }
         #endregion
     }

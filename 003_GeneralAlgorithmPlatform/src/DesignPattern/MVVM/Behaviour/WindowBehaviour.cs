@@ -10,8 +10,8 @@ namespace GeneralAlgorithmPlatform.DesignPattern.MVVM.Behaviour
     public class WindowBehaviour
     {
         /// <summary>
-        /// Both properties subscribe a handler on each change and never remove one. Reassigning a
-        /// command therefore stacks the handlers.
+        /// Both properties keep one handler on the window while a command is set. Reassigning a
+        /// command replaces the one that runs, and clearing it removes the handler.
         /// </summary>
         public static readonly DependencyProperty LoadedCommandProperty = DependencyProperty.RegisterAttached("LoadedCommand", typeof(ICommand), typeof(WindowBehaviour), new PropertyMetadata(new PropertyChangedCallback(OnLoadedCommandChanged)));
         public static readonly DependencyProperty ClosingCommandProperty = DependencyProperty.RegisterAttached("ClosingCommand", typeof(ICommand), typeof(WindowBehaviour), new PropertyMetadata(new PropertyChangedCallback(OnClosingCommandChanged)));
@@ -34,10 +34,19 @@ namespace GeneralAlgorithmPlatform.DesignPattern.MVVM.Behaviour
         private static void OnLoadedCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             Window window = obj as Window;
-            if (window != null && e.NewValue is ICommand)
+            if (window != null)
             {
-                window.Loaded += (o, args) => (e.NewValue as ICommand).Execute(null);
+                window.Loaded -= Window_Loaded;
+                if (e.NewValue is ICommand)
+                {
+                    window.Loaded += Window_Loaded;
+                }
             }
+        }
+
+        private static void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            GetLoadedCommand((DependencyObject)sender).Execute(null);
         }
         #endregion
 
@@ -55,13 +64,24 @@ namespace GeneralAlgorithmPlatform.DesignPattern.MVVM.Behaviour
         private static void OnClosingCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             Window window = obj as Window;
-            if (window != null && e.NewValue is ICommand)
+            if (window != null)
             {
-                // The original CancelEventArgs is wrapped rather than copied. A handler can set
-                // args.Cancel to stop the window from closing, because the wrapper's field is the
-                // same object the Closing event raised.
-                window.Closing += (o, args) => (e.NewValue as ICommand).Execute(new WindowClosingEventArgs(o, args));
+                window.Closing -= Window_Closing;
+                if (e.NewValue is ICommand)
+                {
+                    window.Closing += Window_Closing;
+                }
             }
+        }
+
+        /// <summary>
+        /// The original CancelEventArgs is wrapped rather than copied. A handler can set
+        /// args.Cancel to stop the window from closing, because the wrapper's field is the same
+        /// object the Closing event raised.
+        /// </summary>
+        private static void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            GetClosingCommand((DependencyObject)sender).Execute(new WindowClosingEventArgs(sender, e));
         }
         #endregion        
     }

@@ -28,17 +28,26 @@ namespace GeneralAlgorithmPlatform.DesignPattern.MVVM.Behaviour
         }
 
         /// <summary>
-        /// The command captured in args runs for each KeyDown, receiving the KeyEventArgs.
-        /// Assigning the property again leaves the earlier handler in place, so both commands then
-        /// run.
+        /// The command set last runs for each KeyDown, receiving the KeyEventArgs. The handler is
+        /// removed before it is added again, so assigning the property again leaves one handler,
+        /// and clearing it leaves none.
         /// </summary>
         private static void OnKeyDownCommandChanged(DependencyObject dobj, DependencyPropertyChangedEventArgs args)
         {
             Window window = dobj as Window;
-            if (window != null && args.NewValue is ICommand)
+            if (window != null)
             {
-                window.KeyDown += (o, e) => (args.NewValue as ICommand).Execute(e);
+                window.KeyDown -= Window_KeyDown;
+                if (args.NewValue is ICommand)
+                {
+                    window.KeyDown += Window_KeyDown;
+                }
             }
+        }
+
+        private static void Window_KeyDown(object sender, KeyEventArgs e)
+        {
+            GetKeyDownCommand((DependencyObject)sender).Execute(e);
         }
         #endregion
 
@@ -61,10 +70,19 @@ namespace GeneralAlgorithmPlatform.DesignPattern.MVVM.Behaviour
         private static void OnKeyUpCommandChanged(DependencyObject dobj, DependencyPropertyChangedEventArgs args)
         {
             Window window = dobj as Window;
-            if (window != null && args.NewValue is ICommand)
+            if (window != null)
             {
-                window.KeyUp += (o, e) => (args.NewValue as ICommand).Execute(e);
+                window.KeyUp -= Window_KeyUp;
+                if (args.NewValue is ICommand)
+                {
+                    window.KeyUp += Window_KeyUp;
+                }
             }
+        }
+
+        private static void Window_KeyUp(object sender, KeyEventArgs e)
+        {
+            GetKeyUpCommand((DependencyObject)sender).Execute(e);
         }
         #endregion
     }

@@ -24,13 +24,23 @@ namespace GeneralAlgorithmPlatform.DesignPattern.MVVM.Behaviour
         private static void OnTouchDownCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             Window window = obj as Window;
-            if (window != null && e.NewValue is ICommand)
+            if (window != null)
             {
-                // The command receives a TouchPoint taken relative to the window, not the
-                // TouchEventArgs. A DelegateCommand typed to TouchEventArgs would therefore fail
-                // its cast.
-                window.TouchDown += (o, args) => (e.NewValue as ICommand).Execute(args.GetTouchPoint(window));
+                // One handler per window, which runs the command set last; clearing the value
+                // removes it.
+                window.TouchDown -= Window_TouchDown;
+                if (e.NewValue is ICommand)
+                {
+                    window.TouchDown += Window_TouchDown;
+                }
             }
+        }
+        private static void Window_TouchDown(object sender, TouchEventArgs e)
+        {
+            // The command receives a TouchPoint taken relative to the window, not the
+            // TouchEventArgs. A DelegateCommand typed to TouchEventArgs would therefore fail its
+            // cast.
+            GetTouchDownCommand((DependencyObject)sender).Execute(e.GetTouchPoint((Window)sender));
         }
 
         public static readonly DependencyProperty TouchMoveCommandProperty = DependencyProperty.RegisterAttached("TouchMoveCommand", typeof(ICommand), typeof(WindowTouchBehaviour), new PropertyMetadata(null, OnTouchMoveCommandChanged));
@@ -45,12 +55,19 @@ namespace GeneralAlgorithmPlatform.DesignPattern.MVVM.Behaviour
         private static void OnTouchMoveCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             Window window = obj as Window;
-            if (window != null && e.NewValue is ICommand)
+            if (window != null)
             {
-                // Fires for every TouchMove with a window-relative TouchPoint. A handler
-                // subscribed earlier by a previous assignment is kept.
-                window.TouchMove += (o, args) => (e.NewValue as ICommand).Execute(args.GetTouchPoint(window));
+                window.TouchMove -= Window_TouchMove;
+                if (e.NewValue is ICommand)
+                {
+                    window.TouchMove += Window_TouchMove;
+                }
             }
+        }
+        private static void Window_TouchMove(object sender, TouchEventArgs e)
+        {
+            // Fires for every TouchMove with a window-relative TouchPoint.
+            GetTouchMoveCommand((DependencyObject)sender).Execute(e.GetTouchPoint((Window)sender));
         }
 
         public static readonly DependencyProperty TouchUpCommandProperty = DependencyProperty.RegisterAttached("TouchUpCommand", typeof(ICommand), typeof(WindowTouchBehaviour), new PropertyMetadata(null, OnTouchUpCommandChanged));
@@ -65,12 +82,20 @@ namespace GeneralAlgorithmPlatform.DesignPattern.MVVM.Behaviour
         private static void OnTouchUpCommandChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             Window window = obj as Window;
-            if (window != null && e.NewValue is ICommand)
+            if (window != null)
             {
-                // TouchUp also passes the TouchPoint relative to the window, matching the
-                // TouchDown and TouchMove commands.
-                window.TouchUp += (o, args) => (e.NewValue as ICommand).Execute(args.GetTouchPoint(window));
+                window.TouchUp -= Window_TouchUp;
+                if (e.NewValue is ICommand)
+                {
+                    window.TouchUp += Window_TouchUp;
+                }
             }
+        }
+        private static void Window_TouchUp(object sender, TouchEventArgs e)
+        {
+            // TouchUp also passes the TouchPoint relative to the window, matching the TouchDown
+            // and TouchMove commands.
+            GetTouchUpCommand((DependencyObject)sender).Execute(e.GetTouchPoint((Window)sender));
         }
     }
 }
