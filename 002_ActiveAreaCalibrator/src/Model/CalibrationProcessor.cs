@@ -70,7 +70,11 @@ namespace ActiveAreaCalibrator.Model
         /// </summary>
         public bool Start()
         {
+            // Every collector starts empty, so touches of an earlier run don't finish a corner.
             leftTopCollector.Initialize();
+            rightTopCollector.Initialize();
+            rightBottomCollector.Initialize();
+            leftBottomCollector.Initialize();
             state.Value = CalibrationState.CollectLeftTopTouches;
             ShowMessage(LanguageXmlDataProviderHelper.XmlNodeString("Language/TopLeft"));
             updateCorner.Invoke(0, Brushes.Red);
