@@ -65,8 +65,9 @@ namespace ActiveAreaCalibrator.View
                     break;
             }
 
-            // WM_INPUT is also passed on to the default procedure, since handled is never set.
-            return User32.DefWindowProc(hwnd, msg, wParam, lParam);
+            // handled is never set, so WPF handles every message, WM_INPUT too, and passes it on to
+            // the default procedure itself.
+            return IntPtr.Zero;
         }
 
         private void RegisterDigitizerRawInputDevice(IntPtr hwnd)

@@ -14,9 +14,6 @@ namespace GeneralAlgorithmPlatform.Win32
         [DllImport("user32.dll")]
         public static extern int GetRawInputData(IntPtr rawInput, DataCommand command, IntPtr data, ref int size, int headerSize);
 
-        [DllImport("user32.dll")]
-        public static extern IntPtr DefWindowProc(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
-
         [DllImport("user32.dll", SetLastError = true)]
         public static extern bool RegisterRawInputDevices(RawInputDevice[] devices, uint numberOfDevices, uint size);
     }
