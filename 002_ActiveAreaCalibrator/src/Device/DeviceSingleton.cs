@@ -72,11 +72,15 @@ namespace ActiveAreaCalibrator.Device
         }
 
         /// <summary>
-        /// Publishes the ID that was disconnected, while DeviceId is already invalid.
+        /// Publishes the ID that was disconnected. If it was the current device, DeviceId is
+        /// already invalid; another connected device stays current.
         /// </summary>
         private static void OnDeviceDisconnected(uint deviceId)
         {
-            DeviceId = InvalidDeviceId;
+            if (DeviceId == deviceId)
+            {
+                DeviceId = InvalidDeviceId;
+            }
             Event.DeviceDisconnectionEvent.Instance.Publish(deviceId);
         }
 
@@ -85,7 +89,10 @@ namespace ActiveAreaCalibrator.Device
         /// </summary>
         private static void OnDeviceRemoved(uint deviceId)
         {
-            DeviceId = InvalidDeviceId;
+            if (DeviceId == deviceId)
+            {
+                DeviceId = InvalidDeviceId;
+            }
         }
 
         /// <summary>
