@@ -28,10 +28,12 @@ namespace ActiveAreaCalibrator.Device
                 var settings = new XmlReaderSettings();
                 settings.IgnoreComments = true;
 
-                // The reader is never disposed, so the file handle is held until it is collected.
-                var reader = XmlReader.Create("connections.xml", settings);
                 XmlDocument doc = new XmlDocument();
-                doc.Load(reader);
+                // The reader, and with it the file, is closed once the document is loaded.
+                using (var reader = XmlReader.Create("connections.xml", settings))
+                {
+                    doc.Load(reader);
+                }
 
                 foreach (XmlNode parent in doc.SelectNodes("connections"))
                 {
