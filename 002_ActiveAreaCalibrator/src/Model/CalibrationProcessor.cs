@@ -79,7 +79,7 @@ namespace ActiveAreaCalibrator.Model
             ShowMessage(LanguageXmlDataProviderHelper.XmlNodeString("Language/TopLeft"));
             updateCorner.Invoke(0, Brushes.Red);
             // The log file is named by the start time and is opened again on every Start.
-            string logFileName = string.Format("{0}.log", DateTime.Now.ToString("yyyyMMddhhmmss"));
+            string logFileName = string.Format("{0}.log", DateTime.Now.ToString("yyyyMMddHHmmss"));
             logger = new Logger(logFileName);
             started.Value = true;
             return true;
