@@ -35,7 +35,7 @@ namespace Adjust_VirtualButton
         internal static uint NowPointIndex;
         internal static volatile uint ButtonAdjustPos;
         internal static double PwmMax;
-        internal static double @const;
+        internal static double ScreenScale;
         internal static IntPtr hid_device;
 
         #endregion
@@ -43,8 +43,8 @@ namespace Adjust_VirtualButton
         #region Calibration layout
 
         /// <summary>
-        /// Point coordinates are stored as x then y. The buffers hold the largest grid hq lays
-        /// out, 5 x 5 points in 4 x 4 cells.
+        /// Point coordinates are stored as x then y. The buffers hold the largest grid LayOutGrid
+        /// lays out, 5 x 5 points in 4 x 4 cells.
         /// </summary>
         [StructLayout(LayoutKind.Sequential)]
         internal unsafe struct CAdjustInfo
@@ -60,7 +60,7 @@ namespace Adjust_VirtualButton
             public fixed int _tp[32];
             public fixed int _screen_point[50];
             public fixed int _standard_point[64];
-            // 8 coefficients a cell; hn clears 2048 bytes.
+            // 8 coefficients a cell; InitAdjustInfo clears 2048 bytes.
             public fixed float _coeffs[512];
         }
 
@@ -81,10 +81,10 @@ namespace Adjust_VirtualButton
         private static readonly ThreadProc readReports = ReadReports;
 
         /// <summary>
-        /// Starts the worker that reads the panel's reports until hh signals Thread_Finish.
-        /// Returns -1 when the thread can't be made.
+        /// Starts the worker that reads the panel's reports until StopReadThread signals
+        /// Thread_Finish. Returns -1 when the thread can't be made.
         /// </summary>
-        internal static int hg()
+        internal static int StartReadThread()
         {
             uint threadId;
             Thread_Finish = 0;
@@ -161,9 +161,9 @@ namespace Adjust_VirtualButton
         {
             if (have_set_device == 0)
                 return 0;
-            hh();
+            StopReadThread();
             int written = WriteCommand(CommandStop, 0);
-            hl();
+            CloseDevice();
             have_set_device = 0;
             return written < 0 ? 0 : 1;
         }

@@ -79,7 +79,7 @@ namespace Adjust_VirtualButton
         /// thread exits before closing its handle. Clearing the handle lets a repeated call return
         /// at once.
         /// </summary>
-        internal static int hh()
+        internal static int StopReadThread()
         {
             Thread_Finish = 1;
             if (thread_handle != IntPtr.Zero)
@@ -92,18 +92,18 @@ namespace Adjust_VirtualButton
             return num;
         }
 
-        internal static int hj()
+        internal static int IsRunStarting()
         {
             return IsRunStart != 0 ? 1 : 0;
         }
 
-        internal static int hk()
+        internal static int IsProgressComplete()
         {
             // Progress is complete once current_point reaches 32.
             return current_point >= 32 ? 1 : 0;
         }
 
-        internal static void hl() => close_hid_device();
+        internal static void CloseDevice() => close_hid_device();
 
         internal static int StartAdjust()
         {
@@ -128,7 +128,7 @@ namespace Adjust_VirtualButton
         /// </summary>
         internal static uint GetAdjustCurrentIndexState()
         {
-            return (have_set_device == 0 ? uint.MaxValue : (uint)hk());
+            return (have_set_device == 0 ? uint.MaxValue : (uint)IsProgressComplete());
         }
 
         internal static int IsAdjusting()
@@ -149,7 +149,7 @@ namespace Adjust_VirtualButton
             // index is forced back to 0.
             if (have_set_device == 0)
                 return uint.MaxValue;
-            if (hj() != 0)
+            if (IsRunStarting() != 0)
                 ButtonAdjustPos = 0U;
             return ButtonAdjustPos;
         }
@@ -161,10 +161,10 @@ namespace Adjust_VirtualButton
 
         internal static uint SetButtonAdjustType(uint ptCount)
         {
-            // The point count is accepted only when StartButtonAdjust succeeds and hg returns a
-            // non-negative value. Otherwise the count is cleared to 0, so callers can compare the
-            // return value against the count they asked for.
-            if (StartButtonAdjust() != 0 && hg() >= 0)
+            // The point count is accepted only when StartButtonAdjust succeeds and StartReadThread
+            // returns a non-negative value. Otherwise the count is cleared to 0, so callers can
+            // compare the return value against the count they asked for.
+            if (StartButtonAdjust() != 0 && StartReadThread() >= 0)
             {
                 AdjustPtCount = ptCount;
                 NowPointIndex = 0U;
@@ -178,7 +178,7 @@ namespace Adjust_VirtualButton
 
         internal static uint GetButtonAdjustCurrentIndexState()
         {
-            return have_set_device == 0 ? uint.MaxValue : (uint)hk();
+            return have_set_device == 0 ? uint.MaxValue : (uint)IsProgressComplete();
         }
 
         [STAThread]
@@ -206,18 +206,18 @@ namespace Adjust_VirtualButton
 
         internal static double pow(double _X, int _Y)
         {
-            double num = ib(_X, _Y);
+            double num = IntegerPower(_X, _Y);
             return num;
         }
 
-        internal static void hm() => @const = 65536.0 / (PwmMax + 2.0);
+        internal static void InitScreenScale() => ScreenScale = 65536.0 / (PwmMax + 2.0);
 
         /// <summary>
-        /// Zeroes the layout and the point buffers, then rebuilds the layout through hq. Because
-        /// _adjusttype is 0 at that point, hq always takes its failure path and leaves an empty
-        /// layout.
+        /// Zeroes the layout and the point buffers, then rebuilds the layout through LayOutGrid.
+        /// Because _adjusttype is 0 at that point, LayOutGrid always takes its failure path and
+        /// leaves an empty layout.
         /// </summary>
-        internal static unsafe CAdjustInfo* hn(CAdjustInfo* _this)
+        internal static unsafe CAdjustInfo* InitAdjustInfo(CAdjustInfo* _this)
         {
             _this->_adjusttype = 0;
             _this->_width = 0;
@@ -229,17 +229,17 @@ namespace Adjust_VirtualButton
             memset(_this->_tp, 0, 64U);
             memset(_this->_screen_point, 0, 64U);
             memset(_this->_coeffs, 0, 2048U);
-            hq(_this);
+            LayOutGrid(_this);
             return _this;
         }
 
-        internal static unsafe void ho(CAdjustInfo* _this)
+        internal static unsafe void FreeAdjustInfo(CAdjustInfo* _this)
         {
         }
 
-        internal static unsafe void hp(CAdjustInfo* _this) => _this->_matrix_count = (int)_this->_matrix_column_count * (int)_this->_matrix_row_count;
+        internal static unsafe void UpdateMatrixCount(CAdjustInfo* _this) => _this->_matrix_count = (int)_this->_matrix_column_count * (int)_this->_matrix_row_count;
 
-        internal static unsafe int hq(CAdjustInfo* _this)
+        internal static unsafe int LayOutGrid(CAdjustInfo* _this)
         {
             // _adjusttype is the total number of calibration points, which is _width * _height.
             // For example, 4 + 5 = 9 gives a 3x3 grid of points and 2x2 cells. Any count not
@@ -297,20 +297,21 @@ namespace Adjust_VirtualButton
                     _this->_adjusttype = 0;
                     return -1;
             }
-            // The order matters here. hp must set _matrix_count before anything reads it. hr and
-            // hs both read _adjust_point, and hv reads @const, so hm must already have run or the
-            // screen points come out wrong.
-            hp(_this);
-            hr(_this);
-            hv(_this);
-            hs(_this);
+            // The order matters here. UpdateMatrixCount must set _matrix_count before anything
+            // reads it. UpdateCellCentres and UpdateCellBounds both read _adjust_point, and
+            // UpdateScreenPoints reads ScreenScale, so InitScreenScale must already have run or
+            // the screen points come out wrong.
+            UpdateMatrixCount(_this);
+            UpdateCellCentres(_this);
+            UpdateScreenPoints(_this);
+            UpdateCellBounds(_this);
             return 0;
         }
 
-        internal static unsafe int hq(CAdjustInfo* _this, int adjustPoints)
+        internal static unsafe int LayOutGrid(CAdjustInfo* _this, int adjustPoints)
         {
             _this->_adjusttype = adjustPoints;
-            int num = hq(_this);
+            int num = LayOutGrid(_this);
             return num;
         }
 
@@ -319,7 +320,7 @@ namespace Adjust_VirtualButton
         /// row r and column c has corners r*_width+c, the one to its right, and the two in the next
         /// row down. Each point takes two ints, x then y.
         /// </summary>
-        internal static unsafe void hr(CAdjustInfo* _this)
+        internal static unsafe void UpdateCellCentres(CAdjustInfo* _this)
         {
             for (int index1 = 0; index1 < _this->_matrix_row_count; ++index1)
             {
@@ -339,7 +340,7 @@ namespace Adjust_VirtualButton
         /// bottom-right, y of top-left, y of bottom-right]. The loops that follow stretch the outer
         /// cells to the full 0..4096 range so that edge touches still fall inside a cell.
         /// </summary>
-        internal static unsafe void hs(CAdjustInfo* _this)
+        internal static unsafe void UpdateCellBounds(CAdjustInfo* _this)
         {
             int index1;
             for (index1 = 0; index1 < _this->_matrix_row_count; ++index1)
@@ -373,7 +374,7 @@ namespace Adjust_VirtualButton
             }
         }
 
-        internal static unsafe int ht(CAdjustInfo* _this, tagPOINT* pt)
+        internal static unsafe int FindNearestCell(CAdjustInfo* _this, tagPOINT* pt)
         {
             int num = int.MaxValue;
             int index = 0;
@@ -397,7 +398,7 @@ namespace Adjust_VirtualButton
         /// top-right, bottom-right, bottom-left. Screen and raw values use the same order. Each
         /// array must hold at least 4 ints.
         /// </summary>
-        internal static unsafe void hu(
+        internal static unsafe void GetCellCorners(
           CAdjustInfo* _this,
           int index,
           int* arrScreenX,
@@ -431,7 +432,7 @@ namespace Adjust_VirtualButton
             arrRawY[3] = _this->_adjust_point[bottomLeft * 2 + 1];
         }
 
-        internal static unsafe void hv(CAdjustInfo* _this)
+        internal static unsafe void UpdateScreenPoints(CAdjustInfo* _this)
         {
             if (_this->_matrix_row_count == 0 || _this->_matrix_column_count == 0)
                 return;
@@ -444,8 +445,8 @@ namespace Adjust_VirtualButton
                 for (int index2 = 0; index2 < _this->_width; ++index2)
                 {
                     int point = index1 * _this->_width + index2;
-                    _this->_screen_point[point * 2] = (int)((index1 * rowStep + 1.0) * @const);
-                    _this->_screen_point[point * 2 + 1] = (int)((index2 * columnStep + 1.0) * @const);
+                    _this->_screen_point[point * 2] = (int)((index1 * rowStep + 1.0) * ScreenScale);
+                    _this->_screen_point[point * 2 + 1] = (int)((index2 * columnStep + 1.0) * ScreenScale);
                 }
             }
         }
@@ -453,7 +454,7 @@ namespace Adjust_VirtualButton
         /// <summary>
         /// Copies an 8x8 matrix of doubles. Both buffers must hold 64 values.
         /// </summary>
-        internal static unsafe void hx(
+        internal static unsafe void CopyMatrix(
           CAdjustInfo* _this,
           double* oldMatrix,
           double* newMatrix)
@@ -465,7 +466,7 @@ namespace Adjust_VirtualButton
             }
         }
 
-        internal static unsafe void hz(
+        internal static unsafe void BoardToScreen(
           CAdjustInfo* _this,
           tagPOINT* ptBoard,
           uint* gx,
@@ -508,7 +509,7 @@ namespace Adjust_VirtualButton
         /// A negative _Y returns the reciprocal. For int.MinValue, negating gives 2^31 as an
         /// unsigned value, which still works.
         /// </summary>
-        internal static double ib(double _X, int _Y)
+        internal static double IntegerPower(double _X, int _Y)
         {
             uint num = _Y >= 0 ? (uint)_Y : (uint)-_Y;
             double d = 1.0;
