@@ -5,10 +5,6 @@ using System.Globalization;
 
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using System.Data.SqlTypes;
-using System.Data.SqlClient;
-
-using System.Runtime.CompilerServices;
 
 namespace Adjust_VirtualButton
 {
@@ -88,8 +84,7 @@ namespace Adjust_VirtualButton
                 CloseHandle(thread_handle);
                 thread_handle = IntPtr.Zero;
             }
-            int num = 0;
-            return num;
+            return 0;
         }
 
         internal static int IsRunStarting()
@@ -107,14 +102,12 @@ namespace Adjust_VirtualButton
 
         internal static int StartAdjust()
         {
-            int num = 0;
-            return num;
+            return 0;
         }
 
         internal static int StopAdjust()
         {
-            int num = 0;
-            return num;
+            return 0;
         }
 
         internal static uint SetAdjustCurrentIndex(uint ptIndex)
@@ -128,7 +121,7 @@ namespace Adjust_VirtualButton
         /// </summary>
         internal static uint GetAdjustCurrentIndexState()
         {
-            return (have_set_device == 0 ? uint.MaxValue : (uint)IsProgressComplete());
+            return have_set_device == 0 ? uint.MaxValue : (uint)IsProgressComplete();
         }
 
         internal static int IsAdjusting()
@@ -184,9 +177,8 @@ namespace Adjust_VirtualButton
         [STAThread]
         internal static int Main(string[] args)
         {
-            int num = 0;
-            System.Windows.Forms.Application.EnableVisualStyles();
-            System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
             // An optional first argument names the UI culture. If the name is invalid, the error
             // is swallowed and the default culture stays.
             if (args.Length >= 1)
@@ -199,15 +191,13 @@ namespace Adjust_VirtualButton
                 {
                 }
             }
-            System.Windows.Forms.Application.Run((System.Windows.Forms.Form)new Adjust_VirtualButton.Form1());
-            num = 0;
-            return num;
+            Application.Run(new Form1());
+            return 0;
         }
 
         internal static double pow(double _X, int _Y)
         {
-            double num = IntegerPower(_X, _Y);
-            return num;
+            return IntegerPower(_X, _Y);
         }
 
         internal static void InitScreenScale() => ScreenScale = 65536.0 / (PwmMax + 2.0);
@@ -237,7 +227,7 @@ namespace Adjust_VirtualButton
         {
         }
 
-        internal static unsafe void UpdateMatrixCount(CAdjustInfo* _this) => _this->_matrix_count = (int)_this->_matrix_column_count * (int)_this->_matrix_row_count;
+        internal static unsafe void UpdateMatrixCount(CAdjustInfo* _this) => _this->_matrix_count = _this->_matrix_column_count * _this->_matrix_row_count;
 
         internal static unsafe int LayOutGrid(CAdjustInfo* _this)
         {
@@ -311,8 +301,7 @@ namespace Adjust_VirtualButton
         internal static unsafe int LayOutGrid(CAdjustInfo* _this, int adjustPoints)
         {
             _this->_adjusttype = adjustPoints;
-            int num = LayOutGrid(_this);
-            return num;
+            return LayOutGrid(_this);
         }
 
         /// <summary>
@@ -376,21 +365,20 @@ namespace Adjust_VirtualButton
 
         internal static unsafe int FindNearestCell(CAdjustInfo* _this, tagPOINT* pt)
         {
-            int num = int.MaxValue;
+            int nearestDistance = int.MaxValue;
             int index = 0;
             for (int index1 = 0; index1 < _this->_matrix_count; ++index1)
             {
                 int dx = pt->x - _this->_tp[index1 * 2];
                 int dy = pt->y - _this->_tp[index1 * 2 + 1];
-                int num2 = dx * dx + dy * dy;
-                if (num > num2)
+                int distance = dx * dx + dy * dy;
+                if (nearestDistance > distance)
                 {
-                    num = num2;
+                    nearestDistance = distance;
                     index = index1;
                 }
             }
-            int num3 = index;
-            return num3;
+            return index;
         }
 
         /// <summary>
@@ -461,8 +449,8 @@ namespace Adjust_VirtualButton
         {
             for (int index = 0; index <= 7; ++index)
             {
-                for (int Index2 = 0; Index2 <= 7; ++Index2)
-                    newMatrix[index * 8 + Index2] = oldMatrix[index * 8 + Index2];
+                for (int index2 = 0; index2 <= 7; ++index2)
+                    newMatrix[index * 8 + index2] = oldMatrix[index * 8 + index2];
             }
         }
 
@@ -474,28 +462,27 @@ namespace Adjust_VirtualButton
         {
             *gx = 0;
             *gy = 0;
-            double num1 = _this->_tp[0] < ptBoard->x ? ptBoard->x - _this->_tp[0] : _this->_tp[0] - ptBoard->x;
-            num1 += _this->_tp[1] < ptBoard->y ? ptBoard->y - _this->_tp[1] : _this->_tp[1] - ptBoard->y;
-            int index1 = 0;
-            for (int index2 = 1; index2 < _this->_matrix_count; ++index2)
+            double nearestDistance = _this->_tp[0] < ptBoard->x ? ptBoard->x - _this->_tp[0] : _this->_tp[0] - ptBoard->x;
+            nearestDistance += _this->_tp[1] < ptBoard->y ? ptBoard->y - _this->_tp[1] : _this->_tp[1] - ptBoard->y;
+            int nearest = 0;
+            for (int cell = 1; cell < _this->_matrix_count; ++cell)
             {
-                double num2 = _this->_tp[index2 * 2] < ptBoard->x ? ptBoard->x - _this->_tp[index2 * 2] : _this->_tp[index2 * 2] - ptBoard->x;
-                num2 += _this->_tp[index2 * 2 + 1] < ptBoard->y ? ptBoard->y - _this->_tp[index2 * 2 + 1] : _this->_tp[index2 * 2 + 1] - ptBoard->y;
-                if (num2 < num1)
+                double distance = _this->_tp[cell * 2] < ptBoard->x ? ptBoard->x - _this->_tp[cell * 2] : _this->_tp[cell * 2] - ptBoard->x;
+                distance += _this->_tp[cell * 2 + 1] < ptBoard->y ? ptBoard->y - _this->_tp[cell * 2 + 1] : _this->_tp[cell * 2 + 1] - ptBoard->y;
+                if (distance < nearestDistance)
                 {
-                    index1 = index2;
-                    num1 = num2;
+                    nearest = cell;
+                    nearestDistance = distance;
                 }
             }
-            int num3 = index1;
-            // index1 is at most _matrix_count - 1 here, so this guard only matters when
+            // nearest is at most _matrix_count - 1 here, so this guard only matters when
             // _matrix_count is zero or negative.
-            if (num3 >= _this->_matrix_count)
+            if (nearest >= _this->_matrix_count)
                 return;
             // Each cell owns 8 float coefficients of a projective map. Screen x = (c0*x + c1*y +
             // c2) / (c6*x + c7*y + 1) and screen y = (c3*x + c4*y + c5) / (same denominator).
             // Adding 0.5 rounds to the nearest value, and the shift then halves the result.
-            float* coeffs = _this->_coeffs + num3 * 8;
+            float* coeffs = _this->_coeffs + nearest * 8;
             double x = ptBoard->x;
             double y = ptBoard->y;
             *gx = (uint)((coeffs[0] * x + coeffs[1] * y + coeffs[2]) / (coeffs[6] * x + coeffs[7] * y + 1.0) + 0.5);
@@ -511,13 +498,13 @@ namespace Adjust_VirtualButton
         /// </summary>
         internal static double IntegerPower(double _X, int _Y)
         {
-            uint num = _Y >= 0 ? (uint)_Y : (uint)-_Y;
+            uint exponent = _Y >= 0 ? (uint)_Y : (uint)-_Y;
             double d = 1.0;
-            while ((int)num != 0)
+            while (exponent != 0)
             {
-                if (((int)num & 1) != 0)
+                if ((exponent & 1) != 0)
                     d *= _X;
-                num >>= 1;
+                exponent >>= 1;
                 _X *= _X;
             }
             return _Y >= 0 ? d : 1.0 / d;
@@ -543,8 +530,7 @@ namespace Adjust_VirtualButton
 
         internal static int Read_BoardAdjustResult()
         {
-            int num = -1;
-            return num;
+            return -1;
         }
     }
 }
