@@ -42,7 +42,7 @@ namespace Adjust_VirtualButton
                 m_dwAdjustCount = 6;
                 Module1.SetButtonAdjustType((uint)m_dwAdjustCount);
                 m_dwAdjustButtonIndex = 1;
-                Module1.SetButtonAdjustCurrentIndex((uint)(m_dwAdjustButtonIndex));
+                Module1.SetButtonAdjustCurrentIndex((uint)m_dwAdjustButtonIndex);
                 // The first hint uses label1's text. Later hints come from ShowToolTip.
                 toolTipTopRight1.Show(label1.Text, this);
             }
@@ -362,7 +362,7 @@ namespace Adjust_VirtualButton
                 }
                 else
                 {
-                    Module1.SetButtonAdjustCurrentIndex((uint)(m_dwAdjustButtonIndex));
+                    Module1.SetButtonAdjustCurrentIndex((uint)m_dwAdjustButtonIndex);
                     SetPos(m_dwAdjustButtonIndex);
                 }
     
@@ -393,7 +393,7 @@ namespace Adjust_VirtualButton
             {
                 case 0:
                     Module1.SetCursorPos(pictureBoxLeft.Location.X - 1, pictureBoxLeft.Location.Y - 1);
-                    pictureLeftCursor.Location = new Point(pictureBoxLeft.Location.X - (48), pictureBoxLeft.Location.Y - (13));
+                    pictureLeftCursor.Location = new Point(pictureBoxLeft.Location.X - 48, pictureBoxLeft.Location.Y - 13);
                     pictureLeftCursor.Show();
                     pictureBoxRightCursor.Hide();
                     pictureCursor.Location = new Point(pictureBoxLeft.Location.X - 2, pictureBoxLeft.Location.Y - 2);
@@ -401,7 +401,7 @@ namespace Adjust_VirtualButton
                     break;
                 case 1:
                     Module1.SetCursorPos(pictureBoxLeft.Location.X + pictureBoxLeft.Size.Width,pictureBoxLeft.Location.Y + 28);
-                    pictureBoxRightCursor.Location = new Point(pictureBoxLeft.Location.X + 48, pictureBoxLeft.Location.Y + (24) - 13);
+                    pictureBoxRightCursor.Location = new Point(pictureBoxLeft.Location.X + 48, pictureBoxLeft.Location.Y + 24 - 13);
                     pictureLeftCursor.Hide();
                     pictureBoxRightCursor.Show();
                     pictureCursor.Location = new Point(pictureBoxLeft.Location.X + 42, pictureBoxLeft.Location.Y + 24);
@@ -409,7 +409,7 @@ namespace Adjust_VirtualButton
                     break;
                 case 2:
                     Module1.SetCursorPos(pictureBoxLeft.Location.X + pictureBoxLeft.Size.Width, pictureBoxLeft.Location.Y + pictureBoxLeft.Size.Height - 1);
-                    pictureBoxRightCursor.Location = new Point(pictureBoxLeft.Location.X + (48), pictureBoxLeft.Location.Y + pictureBoxLeft.Height - 20);
+                    pictureBoxRightCursor.Location = new Point(pictureBoxLeft.Location.X + 48, pictureBoxLeft.Location.Y + pictureBoxLeft.Height - 20);
                     pictureLeftCursor.Hide();
                     pictureBoxRightCursor.Show();
                     pictureCursor.Location = new Point(pictureBoxLeft.Location.X + 42, pictureBoxLeft.Location.Y + pictureBoxLeft.Height - 10);
@@ -417,7 +417,7 @@ namespace Adjust_VirtualButton
                     break;
                 case 3:
                     Module1.SetCursorPos(pictureBoxRight.Location.X - 1, pictureBoxRight.Location.Y - 1);
-                    pictureLeftCursor.Location = new Point(pictureBoxRight.Location.X - (48), pictureBoxRight.Location.Y - (13));
+                    pictureLeftCursor.Location = new Point(pictureBoxRight.Location.X - 48, pictureBoxRight.Location.Y - 13);
                     pictureLeftCursor.Show();
                     pictureBoxRightCursor.Hide();
                     pictureCursor.Location = new Point(pictureBoxRight.Location.X - 1, pictureBoxRight.Location.Y - 1);
@@ -425,7 +425,7 @@ namespace Adjust_VirtualButton
                     break;
                 case 4:
                     Module1.SetCursorPos(pictureBoxRight.Location.X + pictureBoxRight.Size.Width, pictureBoxRight.Location.Y + 28);
-                    pictureBoxRightCursor.Location = new Point(pictureBoxRight.Location.X + (48), pictureBoxRight.Location.Y + (24) - 13);
+                    pictureBoxRightCursor.Location = new Point(pictureBoxRight.Location.X + 48, pictureBoxRight.Location.Y + 24 - 13);
                     pictureLeftCursor.Hide();
                     pictureBoxRightCursor.Show();
                     pictureCursor.Location = new Point(pictureBoxRight.Location.X + pictureBoxRight.Size.Width - 8, pictureBoxRight.Location.Y + 22);
@@ -433,7 +433,7 @@ namespace Adjust_VirtualButton
                     break;
                 case 5:
                     Module1.SetCursorPos(pictureBoxRight.Location.X + pictureBoxRight.Size.Width, pictureBoxRight.Location.Y + pictureBoxRight.Size.Height - 1);
-                    pictureBoxRightCursor.Location = new Point(pictureBoxRight.Location.X + (48), pictureBoxRight.Location.Y + pictureBoxRight.Height - 19);
+                    pictureBoxRightCursor.Location = new Point(pictureBoxRight.Location.X + 48, pictureBoxRight.Location.Y + pictureBoxRight.Height - 19);
                     pictureLeftCursor.Hide();
                     pictureBoxRightCursor.Show();
                     pictureCursor.Location = new Point(pictureBoxRight.Location.X + pictureBoxRight.Size.Width - 8, pictureBoxRight.Location.Y + pictureBoxRight.Height - 8);
