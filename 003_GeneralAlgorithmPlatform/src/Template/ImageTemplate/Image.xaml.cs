@@ -180,8 +180,7 @@ namespace GeneralAlgorithmPlatform.Template.ImageTemplate
         {
             int ClientRectangleWidth, ClientRectangleHeight;
 
-            System.Drawing.Size temp = ImageGlControl.ClientSize;
-            ClientRectangleWidth = temp.Width;
+            ClientRectangleWidth = ImageGlControl.ClientSize.Width;
             ClientRectangleHeight = ImageGlControl.ClientSize.Height;
 
             GL.Color3(r, g, b);
@@ -217,9 +216,9 @@ namespace GeneralAlgorithmPlatform.Template.ImageTemplate
                 int zoomHeight = (int)(DisplayHeight / imageHeight / images.Count);
 
                 if (zoomWidth == 0)
-                    zoomWidth = (int) 1;
+                    zoomWidth = 1;
                 if (zoomHeight == 0)
-                    zoomHeight = (int) 1;
+                    zoomHeight = 1;
 
                 for (int i = 0; i < imageWidth * imageHeight; i++)
                 {
@@ -304,9 +303,8 @@ namespace GeneralAlgorithmPlatform.Template.ImageTemplate
             {
                 return;
             }
-            string temp = string.Format("Idx = {0,2}, ({1,3}, {2,3}) = {3,3}",
-                                             this.MouseCursorIndex, x, y, this.ImageData[this.MouseCursorIndex].PixelData[y * 750 + x]);
-            this.PixelInfo = temp;
+            this.PixelInfo = string.Format("Idx = {0,2}, ({1,3}, {2,3}) = {3,3}",
+                                           this.MouseCursorIndex, x, y, this.ImageData[this.MouseCursorIndex].PixelData[y * 750 + x]);
         }
     }
 
